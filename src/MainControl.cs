@@ -284,7 +284,7 @@ namespace CrazyCalc
 		{
 			// The value is already updated by the caller, so the trailing comment shows the result
 			// after this step.
-			m_program += crlf + cmd + "\r\n " + c_comment + m_v;
+			m_program += crlf + cmd + crlf + c_comment + m_v;
 			MyShowProgram();
 			MySetClicks(m_clicksLeft - 1);
 		}
@@ -338,7 +338,7 @@ namespace CrazyCalc
 			txtRules.Text = string.Format(m_rules, m_target, m_clicksLeft);
 			picWin.Visible = false;
 			// The "??" tail is shown until the value reaches the target.
-			m_programTail = "\r\n ??" + "\r\n " + c_comment + m_target;
+			m_programTail = crlf + "??" + crlf + c_comment + m_target;
 			m_program = " " + c_comment + "0";
 			btnReset.Enabled = true;
 			MyShowProgram();
