@@ -318,11 +318,11 @@ namespace CrazyCalc
 		{
 			m_target = target;
 			int v = target;
-			int bits;
-			// Undoes the game backwards: halve when even, subtract one when odd, so bits is the
+			int clicks;
+			// Undoes the game backwards: halve when even, subtract one when odd, so clicks is the
 			// fewest presses that reach the target. For 91: 91→90→45→44→22→11→10→5→4→2→1→0 takes
 			// 11 steps.
-			for (bits = 0; 0 < v; ++bits)
+			for (clicks = 0; 0 < v; ++clicks)
 			{
 				if (1 == (v & 1))
 					--v;
@@ -332,8 +332,8 @@ namespace CrazyCalc
 			lblGoal.Text = "= " + m_target;
 			// Maximum must be set before MySetClicks, because ProgressBar.Value above Maximum
 			// throws.
-			barLeft.Maximum = bits;
-			MySetClicks(bits);
+			barLeft.Maximum = clicks;
+			MySetClicks(clicks);
 			MySetValue(0);
 			txtRules.Text = string.Format(m_rules, m_target, m_clicksLeft);
 			picWin.Visible = false;
